@@ -1,0 +1,7 @@
+public enum MyEvent
+{
+	Battle_Reset,
+	Ad_Battle,
+	Ad_Circle,
+	SpellLvChange
+}
