@@ -166,8 +166,8 @@ public static class Screens
 			f.ins = new GameObject[6];
 			for (int i = 0; i < 6; i++)
 			{
-				f.bgs[i] = Add<Image>("FusionBG" + i, f.transform).gameObject;
-				f.ins[i] = Obj("FusionIn" + i, f.transform);
+				f.bgs[i] = Add<Image>("FusionBG" + i, f.transform, false).gameObject;
+				f.ins[i] = Obj("FusionIn" + i, f.transform, false);
 			}
 		});
 	}

@@ -65,7 +65,7 @@ public class Lightning : Magic
             }
             particleList[5].gameObject.SetActive(true);
             particleList[5].Play();
-            particleList[5].GetComponent<ParticleIncrease>().Increase(_score);
+            particleList[5].GetComponent<ParticleIncrease>().Increase(_score - 80);
         }
     }
 }
