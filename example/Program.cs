@@ -124,7 +124,8 @@ public static class Program
 				if (c is CanvasGroup cg) shows.Add("alpha " + cg.alpha.ToString("0.##"));
 				if (c is ParticleSystem ps) shows.Add("rate " + ps.rateOverTime + " size " + ps.startSize);
 			}
-			if (go.transform.localScale != Vector3.one) shows.Add("scale " + go.transform.localScale);
+			if (go.transform.localScale.ToString() != Vector3.one.ToString()) shows.Add("scale " + go.transform.localScale);
+			if (go.GetComponent<Collider2D>() != null) shows.Add("at " + go.transform.position);
 			Console.WriteLine(go.name + " " + string.Join(", ", shows));
 		}
 	}

@@ -292,8 +292,8 @@ public class BattleManager : MonoBehaviour
                 {
                     mon.GetComponent<Monster>().Size = MonSize.Big;
                 }
-                mon.GetComponent<Monster>().Init();
                 mon.SetActive(true);
+                mon.GetComponent<Monster>().Init();
                 enemy.Add(mon.transform);
             }
         }

@@ -200,8 +200,8 @@ public class Monster : MonoBehaviour {
 			Monster target = others[0];
 			others.RemoveAt(0);
 			if(others.Count > 0){
-				MoveToOther (others.ToArray (), dmg);
 				target.MoveToOther (others.ToArray(), dmg);
+				MoveToOther (others.ToArray (), dmg);
 			}else{
 				target.Hit (dmg, 2);
 			}
