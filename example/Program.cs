@@ -35,8 +35,7 @@ public static class Program
 		while (Time.frameCount < last)
 		{
 			int frame = Time.frameCount + 1;
-			lines.Where(l => l.frame == frame).ToList().ForEach(l => Do(l.words));
-			Engine.Step();
+			Engine.Step(() => lines.Where(l => l.frame == frame).ToList().ForEach(l => Do(l.words)));
 		}
 		Dump();
 	}

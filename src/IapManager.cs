@@ -29,8 +29,8 @@ public class IapManager : MonoBehaviour, IStoreListener
 
     public Percent.BoolEvent OnPurchaseFail;
 
-    private string receiptUrl = @"https://api.receipt.example/v3/receipt/validation";
-    private string receiptDevUrl = @"https://adev.receipt.example/v3/receipt/validation";
+    public string receiptUrl = @"https://api.receipt.example/v3/receipt/validation";
+    public string receiptDevUrl = @"https://adev.receipt.example/v3/receipt/validation";
 
     private string gameID = string.Empty;
     private string uuid = "0000";
