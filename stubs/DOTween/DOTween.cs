@@ -63,8 +63,6 @@ namespace DG.Tweening
         }
     }
 
-    public class Tweener : Tween { }
-
     public static class DOTween
     {
         internal static readonly List<Tween> tweens = new List<Tween>();
@@ -81,9 +79,9 @@ namespace DG.Tweening
             }
         }
 
-        internal static Tweener To(object target, Func<Vector4> get, Action<Vector4> set, Vector4 end, float duration)
+        internal static Tween To(object target, Func<Vector4> get, Action<Vector4> set, Vector4 end, float duration)
         {
-            Tweener t = new Tweener { target = target, get = get, set = set, end = end, duration = duration };
+            Tween t = new Tween { target = target, get = get, set = set, end = end, duration = duration };
             if (duration <= 0)
             {
                 t.started = true;
@@ -127,70 +125,70 @@ namespace DG.Tweening
         static Color C(Vector4 v) { return new Color(v.X, v.Y, v.Z, v.W); }
         static Vector4 F(float f) { return new Vector4(f, 0, 0, 0); }
 
-        public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target); }
+        public static int DOKill(this Component target) { return DOTween.Kill(target); }
 
-        public static Tweener DOScale(this Transform t, Vector3 end, float duration)
+        public static Tween DOScale(this Transform t, Vector3 end, float duration)
         {
             return DOTween.To(t, () => V(t.localScale), v => t.localScale = V3(v), V(end), duration);
         }
 
-        public static Tweener DOScaleY(this Transform t, float end, float duration)
+        public static Tween DOScaleY(this Transform t, float end, float duration)
         {
             return DOTween.To(t, () => F(t.localScale.y), v => t.localScale = new Vector3(t.localScale.x, v.X, t.localScale.z), F(end), duration);
         }
 
-        public static Tweener DOMove(this Transform t, Vector3 end, float duration)
+        public static Tween DOMove(this Transform t, Vector3 end, float duration)
         {
             return DOTween.To(t, () => V(t.position), v => t.position = V3(v), V(end), duration);
         }
 
-        public static Tweener DOMoveY(this Transform t, float end, float duration)
+        public static Tween DOMoveY(this Transform t, float end, float duration)
         {
             return DOTween.To(t, () => F(t.position.y), v => t.position = new Vector3(t.position.x, v.X, t.position.z), F(end), duration);
         }
 
-        public static Tweener DOLocalMoveX(this Transform t, float end, float duration)
+        public static Tween DOLocalMoveX(this Transform t, float end, float duration)
         {
             return DOTween.To(t, () => F(t.localPosition.x), v => t.localPosition = new Vector3(v.X, t.localPosition.y, t.localPosition.z), F(end), duration);
         }
 
         /// <summary>LocalAxisAdd turns by the given angles from where the transform stands.</summary>
-        public static Tweener DORotate(this Transform t, Vector3 end, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tween DORotate(this Transform t, Vector3 end, float duration, RotateMode mode)
         {
-            Tweener tween = DOTween.To(t, () => V(t.eulerAngles), v => t.eulerAngles = V3(v), V(end), duration);
+            Tween tween = DOTween.To(t, () => V(t.eulerAngles), v => t.eulerAngles = V3(v), V(end), duration);
             tween.relative = mode == RotateMode.LocalAxisAdd;
             return tween;
         }
 
         /// <summary>Swings the scale by punch, vibrato times, dying out back to the start.</summary>
-        public static Tweener DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato = 10)
+        public static Tween DOPunchScale(this Transform t, Vector3 punch, float duration, int vibrato)
         {
-            Tweener tween = DOTween.To(t, () => V(t.localScale), v => t.localScale = V3(v), V(punch), duration);
+            Tween tween = DOTween.To(t, () => V(t.localScale), v => t.localScale = V3(v), V(punch), duration);
             tween.lerp = (a, b, p) => a + b * (MathF.Sin(p * MathF.PI * vibrato) * (1 - p));
             return tween;
         }
 
-        public static Tweener DOFade(this SpriteRenderer r, float end, float duration)
+        public static Tween DOFade(this SpriteRenderer r, float end, float duration)
         {
             return DOTween.To(r, () => F(r.color.a), v => r.color = new Color(r.color.r, r.color.g, r.color.b, v.X), F(end), duration);
         }
 
-        public static Tweener DOColor(this SpriteRenderer r, Color end, float duration)
+        public static Tween DOColor(this SpriteRenderer r, Color end, float duration)
         {
             return DOTween.To(r, () => C(r.color), v => r.color = C(v), C(end), duration);
         }
 
-        public static Tweener DOFade(this Graphic g, float end, float duration)
+        public static Tween DOFade(this Graphic g, float end, float duration)
         {
             return DOTween.To(g, () => F(g.color.a), v => g.color = new Color(g.color.r, g.color.g, g.color.b, v.X), F(end), duration);
         }
 
-        public static Tweener DOFillAmount(this Image i, float end, float duration)
+        public static Tween DOFillAmount(this Image i, float end, float duration)
         {
             return DOTween.To(i, () => F(i.fillAmount), v => i.fillAmount = v.X, F(end), duration);
         }
 
-        public static Tweener DOFade(this CanvasGroup g, float end, float duration)
+        public static Tween DOFade(this CanvasGroup g, float end, float duration)
         {
             return DOTween.To(g, () => F(g.alpha), v => g.alpha = v.X, F(end), duration);
         }

@@ -19,7 +19,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return 1f / 60f; } }
-        public static float time { get { return (float)Engine.now; } }
         public static int frameCount { get; internal set; }
     }
 
