@@ -29,13 +29,14 @@ public static class Program
 		List<(int frame, string[] words)> lines = script.Select(l => l.Trim())
 			.Where(l => l.Length > 0 && !l.StartsWith("#"))
 			.Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries))
-			.Select(w => (int.Parse(w[0]), w)).OrderBy(l => l.Item1).ToList();
-		Screens.Open(screen, () => lines.Where(l => l.frame == 0).ToList().ForEach(l => Do(l.words)));
+			.Select(w => (int.Parse(w[0]), w)).ToList();
+		void DoFrame(int frame) => lines.Where(l => l.frame == frame).ToList().ForEach(l => Do(l.words));
+		Screens.Open(screen, () => DoFrame(0));
 		int last = lines.Count > 0 ? Math.Max(lines.Max(l => l.frame), 1) : 1;
 		while (Time.frameCount < last)
 		{
 			int frame = Time.frameCount + 1;
-			Engine.Step(() => lines.Where(l => l.frame == frame).ToList().ForEach(l => Do(l.words)));
+			Engine.Step(() => DoFrame(frame));
 		}
 		Dump();
 	}

@@ -45,12 +45,13 @@ namespace DG.Tweening
             }
             float total = loops < 0 ? float.MaxValue : duration * loops;
             elapsed = Math.Min(elapsed + dt, total);
+            bool done = elapsed >= total - 1e-5f;
             if (duration > 0)
             {
                 float cycles = elapsed / duration;
                 int cycle = (int)cycles;
                 float t = cycles - cycle;
-                if (elapsed >= total - 1e-5f)
+                if (done)
                 {
                     t = 1;
                     cycle = loops - 1;
@@ -59,7 +60,7 @@ namespace DG.Tweening
                     t = 1 - t;
                 set(lerp(start, end, EaseOptions.Evaluate(ease, t)));
             }
-            return elapsed >= total - 1e-5f;
+            return done;
         }
     }
 
