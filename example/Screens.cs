@@ -117,8 +117,8 @@ public static class Screens
 		cm.Combo = Label("Combo", root);
 		cm.effect1 = Obj("HitEffect", root);
 		cm.bgs = Obj("Background", root);
-		cm.SpellBG = new GameObject[6];
-		for (int i = 0; i < 6; i++)
+		cm.SpellBG = new GameObject[5];
+		for (int i = 0; i < cm.SpellBG.Length; i++)
 			cm.SpellBG[i] = Obj("SpellBG" + i, cm.bgs.transform);
 		cm.over100fx = Obj("Over100", root);
 		cm.over100fxPS = cm.over100fx.AddComponent<ParticleSystem>();

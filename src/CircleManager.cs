@@ -237,7 +237,9 @@ public class CircleManager : MonoBehaviour {
 		}
 		switch(GM.MySpell_Type [GM.SeletedSpell]){
 		case 5:
-			SpellBG [GM.MySpell_Type [GM.SeletedSpell]].SetActive (true);
+			for (int i = 0; i < 5; i++) {
+				SpellBG [i].SetActive (true);
+			}
 			break;
 		case 6:
 			SpellBG [0].SetActive (true);
@@ -581,7 +583,7 @@ public class CircleManager : MonoBehaviour {
 		while (t < 1) {
 			t += Time.deltaTime*speed;
 			int max = GM.LvExpToUp (lv);
-			int x = (int)Mathf.Lerp (0, max, t);
+			int x = (int)Mathf.Lerp (startExp, max, t);
 			explabel.text = x + "/" + max;
 			yield return null;
 		}

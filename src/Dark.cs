@@ -166,6 +166,8 @@ public class Dark : Magic
             if (isMagicOptimize && particleList[10].GetComponent<ParticleIncrease>().isOptimized != true)
             {
                 particleList[10].GetComponent<ParticleIncrease>().Optimize();
+                particleList[11].GetComponent<ParticleIncrease>().Optimize();
+                particleList[12].GetComponent<ParticleIncrease>().Optimize();
             }
 
             particleList[13].gameObject.SetActive(true);

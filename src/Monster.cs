@@ -202,6 +202,7 @@ public class Monster : MonoBehaviour {
 			if(others.Count > 0){
 				target.MoveToOther (others.ToArray(), dmg);
 				MoveToOther (others.ToArray (), dmg);
+				yield break;
 			}else{
 				target.Hit (dmg, 2);
 			}

@@ -11,11 +11,11 @@ public class ParticleIncrease : MonoBehaviour
     public bool isOptimized;
     public void Optimize()
     {
-        if (isOptimized != true)
+        if (isOptimized == true)
         {
-            isOptimized = true;
             return;
         }
+        isOptimized = true;
 
         var main = ownParticleSystem.main;
         var em = ownParticleSystem.emission;

@@ -107,6 +107,23 @@ public class CircleTests
 	}
 
 	[Fact]
+	public void AllFiveSpellsShowAllFiveBackgrounds()
+	{
+		CircleManager cm = Open(type: 5);
+		foreach (GameObject bg in cm.SpellBG)
+			Assert.True(bg.activeSelf);
+	}
+
+	[Fact]
+	public void OptimizeCutsALayerOnTheFirstCall()
+	{
+		ParticleSystem layer = Open().magicOrigin[4].particleList[9];
+		layer.GetComponent<ParticleIncrease>().Optimize();
+		Assert.Equal(1, layer.main.maxParticles);
+		Assert.Equal(1, layer.emission.rateOverTime.constant);
+	}
+
+	[Fact]
 	public void EachEffectLayerGrowsFromItsBandStart()
 	{
 		CircleManager cm = Open(type: 5);
