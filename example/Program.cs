@@ -26,13 +26,13 @@ public static class Program
 
 	public static void Run(string screen, IEnumerable<string> script)
 	{
-		List<(int frame, string[] words)> lines = script.Select(l => l.Trim())
+		ILookup<int, string[]> lines = script.Select(l => l.Trim())
 			.Where(l => l.Length > 0 && !l.StartsWith("#"))
 			.Select(l => l.Split(' ', StringSplitOptions.RemoveEmptyEntries))
-			.Select(w => (int.Parse(w[0]), w)).ToList();
-		void DoFrame(int frame) => lines.Where(l => l.frame == frame).ToList().ForEach(l => Do(l.words));
+			.ToLookup(w => int.Parse(w[0]));
+		void DoFrame(int frame) { foreach (string[] words in lines[frame]) Do(words); }
 		Screens.Open(screen, () => DoFrame(0));
-		int last = lines.Count > 0 ? Math.Max(lines.Max(l => l.frame), 1) : 1;
+		int last = lines.Count > 0 ? Math.Max(lines.Max(l => l.Key), 1) : 1;
 		while (Time.frameCount < last)
 		{
 			int frame = Time.frameCount + 1;

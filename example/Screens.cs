@@ -179,8 +179,7 @@ public static class Screens
 
 	static Monster Monster(string name, bool lastBoss, bool active)
 	{
-		GameObject go = new GameObject(name);
-		go.SetActive(active);
+		GameObject go = Obj(name, null, active);
 		go.AddComponent<CircleCollider2D>();
 		Monster m = go.AddComponent<Monster>();
 		m.LastBoss = lastBoss;
@@ -198,8 +197,7 @@ public static class Screens
 
 	static GameObject Bolt(int element)
 	{
-		GameObject go = new GameObject(elements[element] + "Bolt");
-		go.SetActive(false);
+		GameObject go = Obj(elements[element] + "Bolt", null, false);
 		go.AddComponent<Rigidbody2D>();
 		go.AddComponent<CircleCollider2D>().radius = 0.3f;
 		Bolt bolt = go.AddComponent<Bolt>();
@@ -239,8 +237,8 @@ public static class Screens
 			bm.Cards.Add(card);
 		}
 		bm.isUsed = new bool[bm.Cards.Count];
-		bm.soulPool = Pool("SoulPool", root, () => { GameObject s = new GameObject("Soul"); s.SetActive(false); s.AddComponent<BattleSoul>(); return s; });
-		bm.hudpool = Pool("HudPool", root, () => { GameObject h = new GameObject("Hud"); h.SetActive(false); h.AddComponent<Text>(); return h; });
+		bm.soulPool = Pool("SoulPool", root, () => Add<BattleSoul>("Soul", null, false).gameObject);
+		bm.hudpool = Pool("HudPool", root, () => Add<Text>("Hud", null, false).gameObject);
 		bm.MonPool = Pool("MonPool", root, () => Monster("Monster", false, false).gameObject);
 		bm.magicPools = new EZObjectPool[5];
 		for (int e = 0; e < 5; e++)
