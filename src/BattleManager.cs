@@ -242,12 +242,12 @@ public class BattleManager : MonoBehaviour
         stagebg1.transform.eulerAngles = Vector3.zero;
         stageLabel.text = GM.stage.ToString();
         // The stage banner and gauge start transparent, and GenNext fades them in.
-        Color temp = Color.white;
-        temp.a = 0;
-        stagebg1.color = temp;
-        stageLabel.color = temp;
-        gage1.color = temp;
-        gage2.color = temp;
+        Color transparent = Color.white;
+        transparent.a = 0;
+        stagebg1.color = transparent;
+        stageLabel.color = transparent;
+        gage1.color = transparent;
+        gage2.color = transparent;
         for (int i=0;i<OnBolts.Count;i++)
         {
             OnBolts[i].SetActive(false);
@@ -256,7 +256,7 @@ public class BattleManager : MonoBehaviour
         enemy.Clear();
         // The stage's last digit picks the StageMon entry, so StageMon needs at least 10 entries.
         // Stages 10, 20 ... 100 use entry 0.
-        int temptemp = GM.stage % 10;
+        int stageDigit = GM.stage % 10;
   
         // Stage 111 is the final stage, and the last boss joins the regular spawn below.
         if (GM.stage == 111)
@@ -267,8 +267,8 @@ public class BattleManager : MonoBehaviour
         }
         if (GM.stage <= 100)
         {
-            Debug.Log(temptemp);
-            GenMonster(StageMon[temptemp]);
+            Debug.Log(stageDigit);
+            GenMonster(StageMon[stageDigit]);
         }
         else
         {
@@ -281,7 +281,7 @@ public class BattleManager : MonoBehaviour
             }
             // The count comes from the stage's last digit. Stage 105 spawns 5*3+2 = 17 and stage
             // 110 only 2. Stage 111 also lands here and adds 5 monsters beside the last boss.
-            int n = temptemp * 3 + 2;
+            int n = stageDigit * 3 + 2;
 
             for (int i = 0; i < n; i++)
             {
@@ -351,18 +351,18 @@ public class BattleManager : MonoBehaviour
         stagebg1.transform.DOKill();
         stagebg1.transform.eulerAngles = Vector3.zero;
         stagebg1.transform.DORotate(new Vector3(0, 0, 90), 0.5f, RotateMode.LocalAxisAdd).SetEase(Ease.InCubic);
-        float temptemp = 0;
+        float alpha = 0;
         Color re = Color.white;
-        re.a = temptemp;
+        re.a = alpha;
         // Incremented before ReSpellList so the next spawn reads the new stage.
         GM.stage++;
         stageLabel.text = GM.stage.ToString();
         gaget.DOLocalMoveX(0.056f * GM.stage, 0.5f).SetDelay(0.1f);
         // Alpha rises 0.05 per physics step, about 20 steps to full, then falls the same way.
-        while (temptemp < 1)
+        while (alpha < 1)
         {
-            temptemp += 0.05f;
-            re.a = temptemp;
+            alpha += 0.05f;
+            re.a = alpha;
             stagebg1.color = re;
             stageLabel.color = re;
             gage1.color = re;
@@ -370,10 +370,10 @@ public class BattleManager : MonoBehaviour
             yield return new WaitForFixedUpdate();
         }
         yield return new WaitForSeconds(0.5f);
-        while (temptemp > 0)
+        while (alpha > 0)
         {
-            temptemp -= 0.05f;
-            re.a = temptemp;
+            alpha -= 0.05f;
+            re.a = alpha;
             stagebg1.color = re;
             stageLabel.color = re;
             gage1.color = re;
@@ -415,7 +415,7 @@ public class BattleManager : MonoBehaviour
                 int mpow = GM.MySpell_Lv[currentN];
                 // The spell level, raised by 10%, is split across the bolts. Level 10 with two
                 // bolts gives (int)(11/2) = 5 each.
-                int mpo = (int)((float)mpow * 1.1f / currentbolt.Count);
+                int mpo = (int)(mpow * 1.1f / currentbolt.Count);
                 for (int i = 0; i < currentbolt.Count; i++)
                 {
                     currentbolt[i].GetComponent<Bolt>().init(mpo);
