@@ -15,7 +15,7 @@ public class CircleManager : MonoBehaviour {
 	public Color color3;
 	public int Score;
 	public int EXP;
-	int a=1;
+	int direction=1;
 	int addPoint;
 	public Text ScoreLabel;
 	public float speed;
@@ -57,7 +57,7 @@ public class CircleManager : MonoBehaviour {
 	public Text explabel;
 
 	private bool isIAP;
-	int before10;
+	int beforeLv;
 	public bool isWait=false;
 	private void Awake()
 	{
@@ -137,7 +137,7 @@ public class CircleManager : MonoBehaviour {
 		bgs.SetActive (true);
 		End.SetActive (false);
 		isWait = false;
-		before10 = 0;
+		beforeLv = 0;
 
 		Circle.DOScale (Vector3.one,1f);
 		circleImg.DOFade (1, 1f);
@@ -155,9 +155,9 @@ public class CircleManager : MonoBehaviour {
 		}
 		pointerOrigin [0].gameObject.SetActive (true);
 		for (int i = 0; i < Pointers.Count; i++) {
-			Vector3 dummy = Vector3.zero;
-			dummy.z = Random.Range (-50, -180);
-			Pointers [i].eulerAngles = dummy;
+			Vector3 angles = Vector3.zero;
+			angles.z = Random.Range (-50, -180);
+			Pointers [i].eulerAngles = angles;
 		}
 
 		for(int i=0;i< magicOrigin.Length; i++){
@@ -338,7 +338,7 @@ public class CircleManager : MonoBehaviour {
 				// On a level change TenEffect clears and regenerates all pointers itself.
 				// Otherwise new pointers are made only after every pointer of the current wave has
 				// been hit.
-				if (before10 != Lv (Score)) {
+				if (beforeLv != Lv (Score)) {
 					if (!isWait) {
 						StartCoroutine (TenEffect ());
 					}
@@ -348,7 +348,7 @@ public class CircleManager : MonoBehaviour {
 					}
 				}
 				// This must run after the comparison above, or the level-change check never fires.
-				before10 = Lv (Score);
+				beforeLv = Lv (Score);
 			} else {
 				Fail ();
 			}
@@ -590,27 +590,26 @@ public class CircleManager : MonoBehaviour {
 	}
 
 	void GenPointers(){
-		// The direction alternates each wave, and RotZ and a must keep the same sign as isleft for
-		// the fail test in Update to hold.
+		// The direction alternates each wave, and RotZ and direction must keep the same sign as
+		// isleft for the fail test in Update to hold.
 		isleft = !isleft;
 		// The speed rises slowly with score. For example, Score 100 gives 2.5 + 100*0.005 = 3.0
 		// degrees per frame.
 		speed =2.5f + Score * 0.1f*0.05f;
 		if (isleft) {
 			RotZ = speed;
-			a = 1;
+			direction = 1;
 		} else {
 			RotZ = -speed;
-			a = -1;
+			direction = -1;
 		}
 
 		for(int i=0;i< pointerOrigin.Length; i++){
 			pointerOrigin [i].gameObject.SetActive (false);
 		}
-		int MakePointer = 1;
-		// The wave size grows with the current level, from 1 up to 1+before10 pointers, capped at
+		// The wave size grows with the current level, from 1 up to 1+beforeLv pointers, capped at
 		// the number of pointer objects.
-		MakePointer = Random.Range(1, 2+before10);
+		int MakePointer = Random.Range(1, 2+beforeLv);
 		if (MakePointer > pointerOrigin.Length) {
 			MakePointer = pointerOrigin.Length;
 		}
@@ -618,19 +617,19 @@ public class CircleManager : MonoBehaviour {
 		for(int i=0;i< MakePointer; i++){
 			Pointers.Add(pointerOrigin[i]);
 			pointerOrigin [i].gameObject.SetActive (true);
-			if (i.Equals(0)) {
+			if (i == 0) {
 				// The first pointer starts 90-110 degrees from the target. Each later one trails
-				// the previous by 20-40 more, so they arrive in sequence. The sign a mirrors this
-				// for the current direction.
+				// the previous by 20-40 more, so they arrive in sequence. The sign direction mirrors
+				// this for the current direction.
 				pZ [0] = Random.Range (-90, -110);
 			} else {
 				pZ [i] = pZ [i - 1] + Random.Range (-20, -40);
 			}
 		}
 		for (int i = 0; i < Pointers.Count; i++) {
-			Vector3 dummy = Vector3.zero;
-			dummy.z = a * pZ [i];
-			Pointers [i].eulerAngles = dummy;
+			Vector3 angles = Vector3.zero;
+			angles.z = direction * pZ [i];
+			Pointers [i].eulerAngles = angles;
 		}
 	}
 
