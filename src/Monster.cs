@@ -24,7 +24,7 @@ public class Monster : MonoBehaviour {
 	public GameObject hpbar;
 	int soul;
 	int dmg;
-	bool ing;
+	bool isMoving;
 	bool isdead;
 
 	void Awake(){
@@ -48,7 +48,7 @@ public class Monster : MonoBehaviour {
 			switch(Size){
 			case MonSize.Big : return MiddleHp * 3;
 			case MonSize.Middle : return MiddleHp;
-			default :int x = Mathf.FloorToInt ((float)(MiddleHp / 3)); if(x < 1){x = 1;} return x;
+			default :int x = Mathf.FloorToInt (MiddleHp / 3); if(x < 1){x = 1;} return x;
 			
 			}
 		}else{
@@ -80,7 +80,7 @@ public class Monster : MonoBehaviour {
 		isdead = false;
 		int a = (int)(GM.stage * 0.1f);
 		// At stage 25, Big drops 12 souls and other sizes drop 7.
-		if(Size.Equals(MonSize.Big)){
+		if(Size == MonSize.Big){
 			soul = 2 + a * 5;
 			sprite.sprite = GM.enemyBosssprite [Random.Range (0, GM.enemyBosssprite.Length)];
 		}else{
@@ -152,7 +152,7 @@ public class Monster : MonoBehaviour {
 	}
 
 	public void MoveToOther(Monster[] others , int damage){
-		ing = true;
+		isMoving = true;
 		// Each chain jump halves the damage, with a minimum of 1: 5 becomes 2, and 1 stays 1.
 		dmg = (int)(damage * 0.5f);
 		if (dmg < 1) {
@@ -164,7 +164,7 @@ public class Monster : MonoBehaviour {
 	void LateUpdate(){
 		// Death waits while a chain move is running, so a monster at 0 HP still finishes passing
 		// damage on.
-		if (!ing && HP <= 0) {
+		if (!isMoving && HP <= 0) {
 			if(!isdead){Dead ();}else{
 				if(BM.enemy.Contains(myT)){
 					Dead();
@@ -207,6 +207,6 @@ public class Monster : MonoBehaviour {
 				target.Hit (dmg, 2);
 			}
 		}
-		ing = false;
+		isMoving = false;
 	}
 }

@@ -19,7 +19,6 @@ public class ParticleIncrease : MonoBehaviour
 
         var main = ownParticleSystem.main;
         var em = ownParticleSystem.emission;
-        var js = main.startSize;
 
         main.maxParticles = 1;
         if (em.rateOverTime.constant > 0)
@@ -32,7 +31,7 @@ public class ParticleIncrease : MonoBehaviour
     {
         var main = ownParticleSystem.main;
         var em = ownParticleSystem.emission;
-        var js = main.startSize;
+        var startSize = main.startSize;
         for (int i = 0; i < ownParticleIncreaseType.Length; i++)
         {
             switch (ownParticleIncreaseType[i])
@@ -57,13 +56,13 @@ public class ParticleIncrease : MonoBehaviour
                     main.startLifetime = new ParticleSystem.MinMaxCurve((1 + (_score * floatValue[0])), (1 + (_score * floatValue[1])));
                     break;
                 case ParticleIncreaseType.eStartSize:
-                    js.constant = (1 + (_score * floatValue[0]));
-                    main.startSize = js;
+                    startSize.constant = (1 + (_score * floatValue[0]));
+                    main.startSize = startSize;
                     break;
                 case ParticleIncreaseType.eStartSizeMinMax:
-                    js.constantMin = (1 + (_score * floatValue[0]));
-                    js.constantMax = (1 + (_score * floatValue[1]));
-                    main.startSize = js;
+                    startSize.constantMin = (1 + (_score * floatValue[0]));
+                    startSize.constantMax = (1 + (_score * floatValue[1]));
+                    main.startSize = startSize;
                     break;
                 case ParticleIncreaseType.eBurstMinMax:
                     var burst = new ParticleSystem.Burst[1];
