@@ -352,8 +352,8 @@ public class BattleManager : MonoBehaviour
         stagebg1.transform.eulerAngles = Vector3.zero;
         stagebg1.transform.DORotate(new Vector3(0, 0, 90), 0.5f, RotateMode.LocalAxisAdd).SetEase(Ease.InCubic);
         float alpha = 0;
-        Color re = Color.white;
-        re.a = alpha;
+        Color fadeColor = Color.white;
+        fadeColor.a = alpha;
         // Incremented before ReSpellList so the next spawn reads the new stage.
         GM.stage++;
         stageLabel.text = GM.stage.ToString();
@@ -362,22 +362,22 @@ public class BattleManager : MonoBehaviour
         while (alpha < 1)
         {
             alpha += 0.05f;
-            re.a = alpha;
-            stagebg1.color = re;
-            stageLabel.color = re;
-            gage1.color = re;
-            gage2.color = re;
+            fadeColor.a = alpha;
+            stagebg1.color = fadeColor;
+            stageLabel.color = fadeColor;
+            gage1.color = fadeColor;
+            gage2.color = fadeColor;
             yield return new WaitForFixedUpdate();
         }
         yield return new WaitForSeconds(0.5f);
         while (alpha > 0)
         {
             alpha -= 0.05f;
-            re.a = alpha;
-            stagebg1.color = re;
-            stageLabel.color = re;
-            gage1.color = re;
-            gage2.color = re;
+            fadeColor.a = alpha;
+            stagebg1.color = fadeColor;
+            stageLabel.color = fadeColor;
+            gage1.color = fadeColor;
+            gage2.color = fadeColor;
             yield return new WaitForFixedUpdate();
         }
         yield return new WaitForSeconds(0.1f);
@@ -415,10 +415,10 @@ public class BattleManager : MonoBehaviour
                 int mpow = GM.MySpell_Lv[currentN];
                 // The spell level, raised by 10%, is split across the bolts. Level 10 with two
                 // bolts gives (int)(11/2) = 5 each.
-                int mpo = (int)(mpow * 1.1f / currentbolt.Count);
+                int boltDamage = (int)(mpow * 1.1f / currentbolt.Count);
                 for (int i = 0; i < currentbolt.Count; i++)
                 {
-                    currentbolt[i].GetComponent<Bolt>().init(mpo);
+                    currentbolt[i].GetComponent<Bolt>().init(boltDamage);
                     magicT.Add(currentbolt[i].transform);
                     magicR.Add(currentbolt[i].GetComponent<Rigidbody2D>());
                 }
@@ -546,25 +546,25 @@ public class BattleManager : MonoBehaviour
         mpos = Camera.main.ScreenToWorldPoint(Input.mousePosition)+addposy;
         if (magicT.Count > 0 && CatchMagic)
         {
-            // temppos0 is resampled about every 0.01 s while temppos1 follows the pointer, so the
+            // dragFrom is resampled about every 0.01 s while dragTo follows the pointer, so the
             // angle tracks the recent drag direction.
-            if (localt > 0.01f)
+            if (sampleTime > 0.01f)
             {
-                localt = 0;
-                temppos0 = Input.mousePosition;
+                sampleTime = 0;
+                dragFrom = Input.mousePosition;
             }
             else
             {
-                localt += Time.deltaTime;
-                temppos1 = Input.mousePosition;
+                sampleTime += Time.deltaTime;
+                dragTo = Input.mousePosition;
             }
-            angle= SeeAngle(temppos0, temppos1);
+            angle= SeeAngle(dragFrom, dragTo);
             for (int i = 0; i < magicT.Count; i++)
             {
                 magicT[i].position = mpos;
                 // Only a real move pointing into the upper half-plane turns the bolts; otherwise
                 // they keep their last heading.
-                if (temppos0!=temppos1&&angle.z > 0 && angle.z < 180)
+                if (dragFrom!=dragTo&&angle.z > 0 && angle.z < 180)
                 {
                     magicT[i].eulerAngles = angle;
                 }
@@ -588,18 +588,18 @@ public class BattleManager : MonoBehaviour
     }
     void FailCheck()
     {
-        check = 0;
+        unusedSpells = 0;
         if (enemy.Count > 0)
         {
             for (int i = 0; i < GM.MySpell_Lv.Count; i++)
             {
                 if (!isUsed[i])
                 {
-                    check++;
+                    unusedSpells++;
                 }
             }
             // Game over needs enemies alive, every owned spell used, and no bolt still in flight.
-            if (check == 0&&OnBolts.Count<=0)
+            if (unusedSpells == 0&&OnBolts.Count<=0)
             {
                 isOver = true;
                 Debug.Log("게임오버");
@@ -607,7 +607,7 @@ public class BattleManager : MonoBehaviour
             }
         }
     }
-    int check;
+    int unusedSpells;
     public Text overStage;
     public Text overKill;
     public Text overSoul;
@@ -694,9 +694,9 @@ public class BattleManager : MonoBehaviour
     #region 마법 불러오기
     public EZObjectPool[] magicPools;
     #endregion
-    private float localt;
-    private Vector3 temppos0;
-    private Vector3 temppos1;
+    private float sampleTime;
+    private Vector3 dragFrom;
+    private Vector3 dragTo;
 }
 [Serializable]
 public class MonType {
